@@ -9,6 +9,74 @@ using UnityEngine.Events;
 using Random = UnityEngine.Random;
 
 /// <summary>
+/// One ferm in a rack. state is its energy, thisState the summed wear of its parts and maxState their
+/// summed resource. The limit* fields are the slots a part type may take and the use* fields the
+/// slots taken.
+/// </summary>
+[System.Serializable]
+public class Ferms
+{
+    public int rack;
+    public int valute;
+    public bool miner;
+    public bool onRun;
+    public bool onMine;
+    /// <summary>
+    /// Index into ContractManager.myContract, or -1 while the ferm has no contract.
+    /// </summary>
+    public int onJob = -1;
+    /// <summary>
+    /// Set until StartFerm has filled the energy once.
+    /// </summary>
+    public bool firstRun = true;
+    public int mhs;
+    public int power;
+    public int maxPower;
+    public int state;
+    public int thisState;
+    public int maxState;
+    public int limitCpu;
+    public int limitGpu;
+    public int limitMb = 1;
+    public int limitPs = 1;
+    public int limitRam;
+    public int limitMiner;
+    public int useCpu;
+    public int useGpu;
+    public int useMb;
+    public int usePs;
+    public int useRam;
+    public int useMiner;
+}
+
+/// <summary>
+/// Everything ForceSave writes under the PlayerPrefs key "SV". The date arrays hold year, month,
+/// day, hour, minute and second; a zero year means no time is stored.
+/// </summary>
+[System.Serializable]
+public class SaveGame
+{
+    public double rub;
+    public double btc;
+    public int exp;
+    public int playerLevel;
+    public List<ValutesBal> MyValutesBal;
+    public List<ValutesBal> MyValutesDelta;
+    public List<ValutesBal> MyValutesDeltaBuy;
+    public List<Items> InvComponent;
+    public List<Ferms> fermList;
+    public List<Rack> myRack;
+    public List<Contracts> myContract;
+    public List<Timers> timersActions;
+    public List<OnlineItemsClass> onlineItems;
+    public int[] datePay = new int[6];
+    public float lastData;
+    public float newData;
+    public int fineX;
+    public int[] dateSG = new int[6];
+}
+
+/// <summary>
 /// Central controller: holds the owned parts, ferms and timers, builds their UI lists, applies the
 /// offline catch-up and saves everything to PlayerPrefs.
 /// </summary>
@@ -17,7 +85,7 @@ public class ControlComponent : MonoBehaviour
     public static ControlComponent Instance { get; private set; }
     
     private ContractManager contractManager;
-    private ClickAction clickAction;
+    private SpinAction clickAction;
     private ComponetUpManager componetUpManager;
     private FermManager fermManager;
     private OnlineShop onlineShop;
@@ -167,7 +235,7 @@ public class ControlComponent : MonoBehaviour
     {
         fermManager = FindObjectOfType< FermManager>();
         contractManager = FindObjectOfType<ContractManager>();
-        clickAction = FindObjectOfType<ClickAction>();
+        clickAction = FindObjectOfType<SpinAction>();
         componetUpManager = FindObjectOfType<ComponetUpManager>();
         checkPay = FindObjectOfType<CheckPay>();
         onlineShop = FindObjectOfType<OnlineShop>();
@@ -1289,7 +1357,7 @@ public class ControlComponent : MonoBehaviour
     {
         fermManager = FindObjectOfType<FermManager>();
         contractManager = FindObjectOfType<ContractManager>();
-        clickAction = FindObjectOfType<ClickAction>();
+        clickAction = FindObjectOfType<SpinAction>();
         componetUpManager = FindObjectOfType<ComponetUpManager>();
         onlineShop = FindObjectOfType<OnlineShop>();
         checkPay = FindObjectOfType<CheckPay>();

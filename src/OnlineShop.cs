@@ -5,6 +5,20 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
+/// One shop slot. type is the part code of GenComponent; dateBox is the ready time as year, month,
+/// day, hour, minute and second, and a zero year means no time is stored.
+/// </summary>
+[System.Serializable]
+public class OnlineItemsClass
+{
+    public int type;
+    public int cost;
+    public bool buy;
+    public bool check;
+    public int[] dateBox = new int[6];
+}
+
+/// <summary>
 /// Each entry of onlineItems is one shop slot, and boxGO[i] is the card for onlineItems[i], so both
 /// must keep the same indices.
 /// </summary>

@@ -1,12 +1,22 @@
 using UnityEngine;
 
-public class SaveGM : MonoBehaviour
+public class MathGame : MonoBehaviour
 {
     ControlComponent controlComponent;
 
     public int exp = 1;
     public int playerLevel = 1;
 
+    public static MathGame Instance
+    {
+        get;
+        private set;
+    }
+
+    void Awake()
+    {
+        Instance = this;
+    }
 
     // Use this for initialization
     void Start()
