@@ -1484,6 +1484,8 @@ public class ControlComponent : MonoBehaviour
         addItemShop();
         addItemInvShop();
         AddRepairComponent();
+        AddActionFerm();
+        AddRepairFerm();
         // Rebuilds every derived ferm and rack total from the part list before the income loop
         // starts.
         resetGame();
@@ -1491,6 +1493,8 @@ public class ControlComponent : MonoBehaviour
 
         
         StartCoroutine(WorkFerms());
+        StartCoroutine(TimeRepairs());
+        StartCoroutine(TimeAction2());
         Balans.Instance.CheckMulti();
 
 
