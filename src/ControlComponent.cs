@@ -391,7 +391,7 @@ public class ControlComponent : MonoBehaviour
         int cost = 0;
         for(int i = 0; i<InvComponent.Count; i++)
         {
-            if(InvComponent[i].onFarm == ShowDetailFermId && InvComponent[i].useState>0)
+            if(InvComponent[i].onFarm == ShowDetailFermId && InvComponent[i].state>0)
             {
                 cost += InvComponent[i].price;
             }
@@ -419,16 +419,16 @@ public class ControlComponent : MonoBehaviour
     /// </summary>
     public void GoRepairComponent(int action)
     {
-        if (InvComponent[showInfoComponentInv].useState>0 && Balans.Instance.rub >= InvComponent[showInfoComponentInv].price * repairComponent[action].cost/100/2)
+        if (InvComponent[showInfoComponentInv].state>0 && Balans.Instance.rub >= InvComponent[showInfoComponentInv].price * repairComponent[action].cost/100/2)
         {
-            int thisState = InvComponent[showInfoComponentInv].state + InvComponent[showInfoComponentInv].state*InvComponent[showInfoComponentInv].stateUp/100;
+            int thisState = InvComponent[showInfoComponentInv].maxState + InvComponent[showInfoComponentInv].maxState*InvComponent[showInfoComponentInv].stateUp/100;
             // Random.Range with ints excludes the maximum, so the + 1 makes stateMax reachable.
             int repair = Random.Range(repairComponent[action].stateMin, repairComponent[action].stateMax + 1);
-            // useState falls by that percent of the effective resource and is clamped at zero.
-            InvComponent[showInfoComponentInv].useState -= thisState * repair / 100;
-            if (InvComponent[showInfoComponentInv].useState < 0)
+            // Wear falls by that percent of the effective resource and is clamped at zero.
+            InvComponent[showInfoComponentInv].state -= thisState * repair / 100;
+            if (InvComponent[showInfoComponentInv].state < 0)
             {
-                InvComponent[showInfoComponentInv].useState = 0;
+                InvComponent[showInfoComponentInv].state = 0;
             }
             Balans.Instance.rub -= InvComponent[showInfoComponentInv].price * repairComponent[action].cost / 100/2;
 
@@ -438,8 +438,8 @@ public class ControlComponent : MonoBehaviour
             int idTimer = timersActions.Count - 1;
             repairsComponent[action].GetComponent<Button>().interactable = false;
             Text[] w = infoPanelInv.GetComponentsInChildren<Text>();
-            thisState = InvComponent[showInfoComponentInv].state + InvComponent[showInfoComponentInv].state * InvComponent[showInfoComponentInv].stateUp / 100;
-            w[3].text = "Ресурс: " + (thisState - InvComponent[showInfoComponentInv].useState) + " / " + thisState + "%" + "(" + InvComponent[showInfoComponentInv].stateUp + "%)";
+            thisState = InvComponent[showInfoComponentInv].maxState + InvComponent[showInfoComponentInv].maxState * InvComponent[showInfoComponentInv].stateUp / 100;
+            w[3].text = "Ресурс: " + (thisState - InvComponent[showInfoComponentInv].state) + " / " + thisState + "%" + "(" + InvComponent[showInfoComponentInv].stateUp + "%)";
             levelUpComponent(showInfoComponentInv);
         }
 
@@ -454,14 +454,14 @@ public class ControlComponent : MonoBehaviour
     {
         for (int j = 0; j < InvComponent.Count; j++)
         {
-            if (InvComponent[j].onFarm == ShowDetailFermId && InvComponent[j].useState > 0 && Balans.Instance.rub >= InvComponent[j].price * repairComponent[action].cost / 100 / 2)
+            if (InvComponent[j].onFarm == ShowDetailFermId && InvComponent[j].state > 0 && Balans.Instance.rub >= InvComponent[j].price * repairComponent[action].cost / 100 / 2)
             {
-                int thisState = InvComponent[j].state + InvComponent[j].state * InvComponent[j].stateUp / 100;
+                int thisState = InvComponent[j].maxState + InvComponent[j].maxState * InvComponent[j].stateUp / 100;
                 int repair = Random.Range(repairComponent[action].stateMin, repairComponent[action].stateMax + 1);
-                InvComponent[j].useState -= thisState * repair / 100;
-                if (InvComponent[j].useState < 0)
+                InvComponent[j].state -= thisState * repair / 100;
+                if (InvComponent[j].state < 0)
                 {
-                    InvComponent[j].useState = 0;
+                    InvComponent[j].state = 0;
                 }
                 Balans.Instance.rub -= InvComponent[j].price * repairComponent[action].cost / 100 / 2;
 
