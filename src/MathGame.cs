@@ -46,7 +46,7 @@ public class MathGame : MonoBehaviour
             if (exp > selectLvlUp)
             {
                 playerLevel++;
-                controlComponent.delItemInvShop();
+                controlComponent.delItemShop();
                 controlComponent.addItemShop();
             }
         }
