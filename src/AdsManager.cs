@@ -10,6 +10,7 @@ public class AdsManager : MonoBehaviour, IRewardedVideoAdListener
     OnlineShop onlineShop;
     ControlComponent controlComponent;
     ContractManager contractManager;
+    DataMining dataMining;
 
     /// <summary>
     /// -1 means no reward is pending. showRewardedAD sets the target.
@@ -32,6 +33,7 @@ public class AdsManager : MonoBehaviour, IRewardedVideoAdListener
         onlineShop = FindObjectOfType<OnlineShop>();
         controlComponent = FindObjectOfType<ControlComponent>();
         contractManager = FindObjectOfType<ContractManager>();
+        dataMining = FindObjectOfType<DataMining>();
     }
 
     // Update is called once per frame
@@ -84,7 +86,7 @@ public class AdsManager : MonoBehaviour, IRewardedVideoAdListener
     {
         if (type >= 0)
         {
-            // 0 to 3 choose which component grants the reward. Other values are ignored.
+            // 0 to 4 choose which component grants the reward. Other values are ignored.
             switch (type)
             {
                 case 0://Balans
@@ -98,6 +100,9 @@ public class AdsManager : MonoBehaviour, IRewardedVideoAdListener
                     break;
                 case 3://Контракты
                     contractManager.getRewarderBonus();
+                    break;
+                case 4://DataMining
+                    dataMining.getRewarderBonus();
                     break;
             }
         }

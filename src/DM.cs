@@ -30,18 +30,24 @@ public class DataMining : MonoBehaviour
     private ControlComponent controlComponent;
     private Balans balans;
     private MathGame mathGame;
+    private AdsManager adsManager;
 
     public GameObject dmPref;
     public RectTransform dmTransform;
 
     public GameObject[] dmGO;
 
+    /// <summary>
+    /// The box whose speed-up ad is pending; the ad reward callback reads it from here.
+    /// </summary>
+    public int dmItemsObjAds;
 
     void Start()
     {
         controlComponent = FindObjectOfType<ControlComponent>();
         balans = FindObjectOfType<Balans>();
         mathGame = FindObjectOfType<MathGame>();
+        adsManager = FindObjectOfType<AdsManager>();
 
         addBoxOnTransform();
     }
@@ -85,6 +91,7 @@ public class DataMining : MonoBehaviour
             dmGO[i] = Instantiate(dmPref, dmTransform.transform, false);
             OnDM sOnDm = dmGO[i].GetComponent<OnDM>();
             int dmObj = i;
+            sOnDm.id = dmObj;
             DateTime checkTime = DateTime.Now;
             // With no stored time, checkTime stays at now, so a bought box reads as ready.
             if (dmItems[i].dateBox[0] != 0)
@@ -135,15 +142,68 @@ public class DataMining : MonoBehaviour
             dmItems[dmObj].buy = true;
 
             OnDM sOnDm = dmGO[dmObj].GetComponent<OnDM>();
+            // The box is ready once its time in seconds has passed.
+            setReadyTime(dmObj, DateTime.Now.AddSeconds(dmItems[dmObj].time));
+            sOnDm.buttonActionText.text = "Ускорить";
+            sOnDm.timeCost.text = string.Empty;
+            sOnDm.timer.gameObject.SetActive(true);
+            sOnDm.buttonAction.onClick.RemoveAllListeners();
+            sOnDm.buttonAction.onClick.AddListener(() => upDM(dmObj));
         }
     }
+    /// <summary>
+    /// Only bought boxes can be sped up. The index is kept for the ad callback.
+    /// </summary>
     public void upDM(int dmObj)
     {
-
+        if (dmItems[dmObj].buy)
+        {
+            dmItemsObjAds = dmObj;
+            adsManager.showRewardedAD(4);
+        }
     }
+    /// <summary>
+    /// Pays the box's coins and exp, then returns it to the unbought boxes that updateDM rerolls.
+    /// </summary>
     public void openDM(int dmObj)
     {
+        balans.MyValutesBal[dmItems[dmObj].typeValute].val += dmItems[dmObj].valValute;
+        mathGame.exp += 50 * mathGame.playerLevel;
+        dmItems[dmObj].buy = false;
+        dmGO[dmObj].GetComponent<OnDM>().timer.gameObject.SetActive(false);
+        updateDM();
+    }
 
+    /// <summary>
+    /// Ad reward: cuts 30 minutes from the pending box's ready time, or makes it ready if less than
+    /// 30 minutes remain.
+    /// </summary>
+    public void getRewarderBonus()
+    {
+        DateTime time = readyTime(dmItemsObjAds);
+        if (DateTime.Now > time.AddMinutes(-30))
+        {
+            time = DateTime.Now;
+        }
+        else
+        {
+            time = time.AddMinutes(-30);
+        }
+        setReadyTime(dmItemsObjAds, time);
+    }
+
+    /// <summary>
+    /// With no stored time this is now, so a bought box reads as ready.
+    /// </summary>
+    public DateTime readyTime(int dmObj)
+    {
+        int[] d = dmItems[dmObj].dateBox;
+        return d[0] != 0 ? new DateTime(d[0], d[1], d[2], d[3], d[4], d[5]) : DateTime.Now;
+    }
+
+    void setReadyTime(int dmObj, DateTime time)
+    {
+        dmItems[dmObj].dateBox = new[] { time.Year, time.Month, time.Day, time.Hour, time.Minute, time.Second };
     }
 
 

@@ -1,13 +1,16 @@
 using UnityEngine;
+using System;
 using UnityEngine.UI;
 
 /// <summary>
-/// Holds UI references only and has no behaviour of its own.
+/// The card of data-mining box id: shows the time left on a bought box and offers it once ready.
 /// </summary>
 public class OnDM : MonoBehaviour
 {
 
     DataMining dataMining;
+
+    public int id;
 
     public Image timer;
     public Text val;
@@ -19,12 +22,29 @@ public class OnDM : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-
+        dataMining = FindObjectOfType<DataMining>();
     }
 
     // Update is called once per frame
     void Update()
     {
-
+        if (dataMining.dmItems[id].buy)
+        {
+            DateTime ready = dataMining.readyTime(id);
+            if (DateTime.Now < ready)
+            {
+                TimeSpan dif = ready - DateTime.Now;
+                timeCost.text = dif.Hours + ":" + dif.Minutes + ":" + dif.Seconds;
+            }
+            else if (dataMining.dmItems[id].check == false)
+            {
+                // Turned once: check stays set until the box is opened.
+                dataMining.dmItems[id].check = true;
+                timeCost.text = string.Empty;
+                buttonActionText.text = "Получить";
+                buttonAction.onClick.RemoveAllListeners();
+                buttonAction.onClick.AddListener(() => dataMining.openDM(id));
+            }
+        }
     }
 }
