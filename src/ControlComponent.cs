@@ -1809,7 +1809,8 @@ public class ControlComponent : MonoBehaviour
     public void levelUpComponent(int idAction)
     {
         int i = idAction;
-        Text[] t = infoPanelInv.GetComponentsInChildren<Text>();
+        // The panel may be hidden, as after a part went onto a ferm, so its hidden Texts count too.
+        Text[] t = infoPanelInv.GetComponentsInChildren<Text>(true);
         int mhs = InvComponent[i].mhs + InvComponent[i].mhs * InvComponent[i].mhsUp / 100;
 	    mhs += mhs * InvComponent[i].turbo / 100;
         int maxState = InvComponent[i].maxState + InvComponent[i].maxState * InvComponent[i].stateUp / 100;
@@ -2217,6 +2218,9 @@ public class ControlComponent : MonoBehaviour
         }
         if (Navigation.Instance.invPan.activeSelf)
         {
+            // Shown first: selling or moving a part hides the panel, and its buttons and Texts are
+            // found only while it is shown.
+            infoPanelInv.SetActive(true);
             Button[] t = infoPanelInv.GetComponentsInChildren<Button>();
             t[0].onClick.RemoveAllListeners();
             Text[] ss = infoPanelInv.GetComponentsInChildren<Text>();
@@ -2343,7 +2347,6 @@ public class ControlComponent : MonoBehaviour
             t[0].onClick.RemoveAllListeners();
             t[0].onClick.AddListener(() => sellComponent(item, idAction));
             t[1].onClick.AddListener(() => componetUpManager.OpenPan(idAction));
-            infoPanelInv.SetActive(true);
         }
     }
     public void delFermsOnContant()

@@ -178,15 +178,16 @@ public class HackManager : MonoBehaviour
                 StopCoroutine(timerRoutine);
             }
         }
+        // The result panel is shown first, as in winClick: its Texts are found only while shown.
+#pragma warning disable CS0618 // Тип или член устарел
+        hackPan.SetActive(false);
+        resultPan.SetActive(true);
+#pragma warning restore CS0618 // Тип или член устарел
         resultPan.GetComponentInChildren<Text>().text = "Вы проиграли\r\nЗаплатите: " + (countVal * 2).ToString("F6") + balans.MyValutes[typeVal].Name;
         resultButton.GetComponentInChildren<Text>().text = "Заплатить";
         resultButton.onClick.RemoveAllListeners();
         // A loss charges double the threatened amount.
         resultButton.onClick.AddListener(() => { payDouble(); });
-#pragma warning disable CS0618 // Тип или член устарел
-        hackPan.SetActive(false);
-        resultPan.SetActive(true);
-#pragma warning restore CS0618 // Тип или член устарел
     }
 
     // Update is called once per frame

@@ -175,24 +175,26 @@ namespace UnityEngine
         /// </summary>
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
-        public T[] GetComponentsInChildren<T>()
+        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var found = new List<T>();
-            if (activeInHierarchy)
+            if (includeInactive || activeInHierarchy)
             {
-                Collect(found);
+                Collect(found, includeInactive);
             }
             return found.ToArray();
         }
 
-        void Collect<T>(List<T> found)
+        void Collect<T>(List<T> found, bool includeInactive)
         {
             found.AddRange(components.OfType<T>());
             foreach (Transform child in transform.children)
             {
-                if (child.gameObject.active)
+                if (includeInactive || child.gameObject.active)
                 {
-                    child.gameObject.Collect(found);
+                    child.gameObject.Collect(found, includeInactive);
                 }
             }
         }
