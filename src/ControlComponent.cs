@@ -1984,12 +1984,15 @@ public class ControlComponent : MonoBehaviour
                     fermList[ShowDetailFermId].maxState -= maxState;
 
                     break;
-                // Removing the motherboard drops the CPU, RAM and GPU limits to zero. Every other
-                // part except the power supply therefore also returns to inventory, and its
-                // contribution is subtracted.
+                // Removing the motherboard takes off what transferInvToFarm added for it and drops
+                // the CPU, RAM and GPU limits to zero. Every other part except the power supply
+                // therefore also returns to inventory, and its contribution is subtracted.
                 case 2:
                     InvComponent[idAction].onFarm = -1;
                     fermList[ShowDetailFermId].useMb -= 1;
+                    fermList[ShowDetailFermId].power -= InvComponent[idAction].power;
+                    fermList[ShowDetailFermId].mhs -= mhs;
+                    fermList[ShowDetailFermId].maxState -= maxState;
                     fermList[ShowDetailFermId].limitCpu = 0;
                     fermList[ShowDetailFermId].limitRam = 0;
                     fermList[ShowDetailFermId].limitGpu = 0;
