@@ -32,9 +32,10 @@ public class SaveTests : GameTest
 
         Assert.Equal(rub, Balans.rub);
         Assert.Single(Control.fermList);
-        Assert.InRange(Balans.MyValutesBal[0].val - btc, 62 * 3600 * 0.00000001, 62 * 3602 * 0.00000001);
+        // An hour, the second the save time leaves out, and the first second of the new start.
+        Assert.InRange(Balans.MyValutesBal[0].val - btc, 62 * 3600 * 0.00000001, 62 * 3603 * 0.00000001);
         Assert.Equal(60 / 5, Control.InvComponent.Sum(p => p.state));
-        Assert.InRange(Get<ContractManager>().myContract[0].jobMhsGo - work, 62 * 3600UL, 62 * 3602UL);
+        Assert.InRange(Get<ContractManager>().myContract[0].jobMhsGo - work, 62 * 3600UL, 62 * 3603UL);
         // Half of 0.24 kW for each ten seconds away, then the meter's first tick of the new start.
         Assert.InRange(Get<CheckPay>().newData - meter, 43.2f + 0.24f - 0.01f, 43.2f + 0.24f + 0.02f);
 
