@@ -47,11 +47,11 @@ namespace AppodealAds.Unity.Api
 
         public static bool isLoaded(int adTypes) => (loadedTypes & adTypes) == adTypes;
 
-        public static bool show(int adTypes)
+        public static void show(int adTypes)
         {
             if (!isLoaded(adTypes))
             {
-                return false;
+                return;
             }
             if (adTypes == REWARDED_VIDEO)
             {
@@ -63,7 +63,6 @@ namespace AppodealAds.Unity.Api
             {
                 Console.WriteLine("Interstitial ad shown");
             }
-            return true;
         }
     }
 }

@@ -305,11 +305,7 @@ namespace UnityEngine
 
         public Quaternion rotation => new Quaternion(angles);
 
-        public Transform parent
-        {
-            get => parentTransform;
-            set => SetParent(value);
-        }
+        public Transform parent => parentTransform;
 
         public int childCount => children.Count;
 
