@@ -49,7 +49,7 @@ public static class Commands
                     Console.WriteLine("the button is not available: " + target);
                     return;
                 }
-                Safely(button.onClick.Invoke);
+                PlayerLoop.Send(button.onClick.Invoke);
                 break;
             case "set":
                 GameObject bar = Find(target);
@@ -66,7 +66,7 @@ public static class Commands
             case "drag":
                 GameObject dragged = Find(target);
                 var data = new PointerEventData { delta = new Vector2(float.Parse(args[0], CultureInfo.InvariantCulture), 0) };
-                Safely(() =>
+                PlayerLoop.Send(() =>
                 {
                     Array.ForEach(dragged.GetComponents<IBeginDragHandler>(), h => h.OnBeginDrag(data));
                     Array.ForEach(dragged.GetComponents<IDragHandler>(), h => h.OnDrag(data));
@@ -118,7 +118,7 @@ public static class Commands
             if (method != null)
             {
                 object[] values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
-                PlayerLoop.Send(target, method, values);
+                PlayerLoop.Send(() => method.Invoke(target, values));
                 return;
             }
         }
@@ -134,17 +134,5 @@ public static class Commands
                 : go.GetComponents<Component>().FirstOrDefault(type.IsInstanceOfType) ?? throw new ArgumentException("no " + type.Name + " on " + arg);
         }
         return type == typeof(string) ? arg : System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
-    }
-
-    static void Safely(Action action)
-    {
-        try
-        {
-            action();
-        }
-        catch (Exception e)
-        {
-            PlayerLoop.Report(e);
-        }
     }
 }

@@ -140,7 +140,7 @@ namespace UnityEngine
             }
             if (m != null)
             {
-                Send(b, m);
+                Send(() => m.Invoke(b, null));
             }
         }
 
@@ -154,28 +154,27 @@ namespace UnityEngine
                 MethodInfo m = b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args.Select(a => a.GetType()).ToArray(), null);
                 if (m != null && !b.destroyed)
                 {
-                    Send(b, m, args);
+                    Send(() => m.Invoke(b, args));
                 }
             }
         }
 
         /// <summary>
-        /// Invokes a script's method; an exception is printed and the loop goes on, as in Unity.
+        /// Runs a script's code; an exception is printed and the loop goes on, as in Unity.
         /// </summary>
-        public static object Send(object target, MethodInfo method, params object[] args)
+        public static void Send(Action action)
         {
             try
             {
-                return method.Invoke(target, args);
+                action();
             }
-            catch (TargetInvocationException e)
+            catch (Exception e)
             {
-                Report(e.InnerException);
-                return null;
+                Report(e is TargetInvocationException invoked ? invoked.InnerException : e);
             }
         }
 
-        public static void Report(Exception e)
+        static void Report(Exception e)
         {
             Exceptions++;
             Console.WriteLine(e.GetType().Name + ": " + e.Message + Environment.NewLine + e.StackTrace);
