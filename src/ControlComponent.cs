@@ -69,6 +69,7 @@ public class SaveGame
     public List<Contracts> myContract;
     public List<Timers> timersActions;
     public List<OnlineItemsClass> onlineItems;
+    public List<DataMiningClass> dmItems;
     public int[] datePay = new int[6];
     public float lastData;
     public float newData;
@@ -254,6 +255,7 @@ public class ControlComponent : MonoBehaviour
             Balans.Instance.MyValutesDelta = sv.MyValutesDelta;
             Balans.Instance.MyValutesDeltaBuy = sv.MyValutesDeltaBuy;
             onlineShop.onlineItems = sv.onlineItems;
+            FindObjectOfType<DataMining>().dmItems = sv.dmItems;
 
             mathGame.exp = sv.exp;
             mathGame.playerLevel = sv.playerLevel;
@@ -2981,6 +2983,7 @@ public class ControlComponent : MonoBehaviour
         sv.myContract = contractManager.myContract;
         sv.timersActions = timersActions;
         sv.onlineItems = onlineShop.onlineItems;
+        sv.dmItems = FindObjectOfType<DataMining>().dmItems;
         if (sv.dateSG.Length < 6)
         {
             sv.dateSG = new int[6];

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 public class OrderTests : GameTest
@@ -50,6 +51,16 @@ public class OrderTests : GameTest
         Assert.Equal(100000 - cost, Balans.rub);
         Assert.Equal("Ускорить", Text("dmTransform/0/buttonAction/buttonActionText"));
         Assert.InRange(MinutesTo(box.dateBox) * 60, box.time - 2, box.time);
+        Assert.Matches(@"^\d+:\d+:\d+$", Text("dmTransform/0/timeCost"));
+
+        // The rented box comes back with a new start, still counting down.
+        PlayerLoop.Broadcast("OnApplicationPause", true);
+        Start();
+        dataMining = Get<DataMining>();
+        box = dataMining.dmItems[0];
+        Assert.Equal(100000 - cost, Balans.rub);
+        Assert.Equal((true, cost, coin, payout), (box.buy, box.cost, box.typeValute, box.valValute));
+        Assert.Equal("Ускорить", Text("dmTransform/0/buttonAction/buttonActionText"));
         Assert.Matches(@"^\d+:\d+:\d+$", Text("dmTransform/0/timeCost"));
 
         // Each ad takes 30 minutes off; a box takes at most 9999 seconds.
