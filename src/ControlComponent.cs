@@ -69,7 +69,7 @@ public class SaveGame
     public List<Contracts> myContract;
     public List<Timers> timersActions;
     public List<OnlineItemsClass> onlineItems;
-    public List<DataMiningClass> dmItems;
+    public List<DataMiningClass> dmItems = new List<DataMiningClass>();
     public int[] datePay = new int[6];
     public float lastData;
     public float newData;
