@@ -148,6 +148,9 @@ public class MachineGame : MonoBehaviour
     {
         loading.fillAmount = 0;
         int status = 0;
+        // The bet and currency that roll took: a change during the spin is for the next one.
+        int spinBet = bet;
+        int spinValute = valuteType;
 
         // 100 steps of 0.025 s make about 2.5 seconds of loading bar.
         while (status < 100)
@@ -160,13 +163,13 @@ public class MachineGame : MonoBehaviour
         // rnd is 0..99, so 50 of 100 outcomes win.
         if (rnd >= 50)
         {
-            result.text = "Выгрыш: " + (bet * 2).ToString() + balans.MyValutes[valuteType].Name;
-            balans.MyValutesBal[valuteType].val += bet * 2;
+            result.text = "Выгрыш: " + (spinBet * 2).ToString() + balans.MyValutes[spinValute].Name;
+            balans.MyValutesBal[spinValute].val += spinBet * 2;
             // Experience is 5 * bet * level, capped at 125 * level from a bet of 25 upward. For
             // example, bet 10 at level 2 gives 100.
-            if (bet < 25)
+            if (spinBet < 25)
             {
-                mathGame.exp += 5 * bet * mathGame.playerLevel;
+                mathGame.exp += 5 * spinBet * mathGame.playerLevel;
             }
             else
             {

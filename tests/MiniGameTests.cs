@@ -19,6 +19,11 @@ public class MiniGameTests : GameTest
         Assert.Equal(won ? 105 : 95, Balans.MyValutesBal[3].val);
         Assert.Equal(won ? 1 + 5 * 5 : 1, MathGame.Instance.exp);
         Assert.True(Clickable("startButton"));
+
+        // A bet or coin changed during a spin is for the next one; with seed 7 this spin wins.
+        Do("call MachineGame.roll", "call MachineGame.changeBetUp", "call MachineGame.changeValute", "wait 2.6");
+        Assert.Equal("Выгрыш: 10DOGE", Text("result"));
+        Assert.Equal((won ? 110 : 100, 0), (Balans.MyValutesBal[3].val, Balans.MyValutesBal[4].val));
     }
 
     [Fact]
