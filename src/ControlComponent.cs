@@ -482,7 +482,7 @@ public class ControlComponent : MonoBehaviour
     /// </summary>
     public void GoActionFerm(int action)
     {
-        if (fermList[ShowDetailFermId].state < fermList[ShowDetailFermId].thisState && Balans.Instance.rub >= actionFerm[action].cost )
+        if (fermList[ShowDetailFermId].state < fermList[ShowDetailFermId].thisState && Balans.Instance.rub >= actionFerm[action].cost * MathGame.Instance.playerLevel)
         {
             // The range runs from stateMin to stateMax inclusive. Example: maxState 400 at 25
             // percent adds 100.

@@ -155,6 +155,12 @@ public class FermTests : GameTest
         Control.InvComponent[4].state = 50;
         Do("click fermsComponentTransform/0");
 
+        // The charge is cost times level: 700 rubles don't cover 500 at level 2.
+        Balans.rub = 700;
+        Do("click actionFermTransform/0");
+        Assert.Equal((0, 700), (Control.fermList[0].state, Balans.rub));
+        Balans.rub = 63000;
+
         Do("click actionFermTransform/0");
         // 10 to 30 percent of the 500 resource, capped at the ferm's wear of 50.
         Assert.Equal(50, Control.fermList[0].state);
