@@ -2699,8 +2699,8 @@ public class ControlComponent : MonoBehaviour
                             InvComponent[j].state = 0;
                         }
                     }
+                    fermList[i].thisState = 0;
                 }
-                fermList[i].thisState = 0;
             }
             UpdateTextFermsn();
             panYesNo.SetActive(false);

@@ -47,11 +47,16 @@ public class RepairTests : GameTest
         Assert.All(Control.InvComponent, p => Assert.Equal(0, p.state));
         Assert.Equal(55800 - 1800, Balans.rub);
 
+        // A worn ferm on another rack keeps its wear.
+        Balans.rub += 1000000 + 2000;
+        Do("call FermManager.AddRack", "click racksTransform/1", "call ControlComponent.addFerm", "click racksTransform/0");
+        Control.fermList[1].thisState = 5;
         Control.InvComponent.ForEach(p => p.state = 10);
         Do("call ControlComponent.checkFullRepairRack");
         Assert.Equal("Ремонт стойки \r\n1800", Text("panYesNoText"));
         Do("call ControlComponent.fullRepairRack");
         Assert.All(Control.InvComponent, p => Assert.Equal(0, p.state));
+        Assert.Equal((0, 5), (Control.fermList[0].thisState, Control.fermList[1].thisState));
         Assert.Equal(54000 - 1800, Balans.rub);
         Assert.False(Shown("panYesNo"));
     }
