@@ -1253,8 +1253,8 @@ public class ControlComponent : MonoBehaviour
                         // total of 300 with wear 250 leaves 50 points, or 250 minutes.
                         thisPower = (thisMaxState - thisState);
                         // If the player was away at least as long as the remaining resource lasts,
-                        // every part is set to fully worn and income is paid only for the minutes
-                        // that resource covered.
+                        // every part, and so the ferm, is set to fully worn and income is paid only
+                        // for the minutes that resource covered.
                         if ((int)oSpan.TotalMinutes >= thisPower * 5)
                         {
                             for (int k = 0; k < idComp.Count; k++)
@@ -1265,6 +1265,7 @@ public class ControlComponent : MonoBehaviour
 
                                 InvComponent[idComp[k]].state = maxState;
                             }
+                            fermList[i].thisState = thisMaxState;
                             // Hours spans exactly thisPower * 5 minutes, and its TotalSeconds is
                             // the earning time. Example: 50 points give 15000 s, so a ferm of 120
                             // mhs earns 120 * 15000 * diff.

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -59,6 +60,17 @@ public class SaveTests : GameTest
         Assert.All(Control.InvComponent, p => Assert.Equal(100, p.state));
         Assert.Equal(btc + 62 * 2500 * 60 * 0.00000001, Balans.MyValutesBal[0].val, 9);
         Do("wait 2");
+        Assert.False(Control.fermList[0].onMine);
+
+        // Repaired, then away as long with no new start: back on screen it is worn out and stops.
+        Do("click racksTransform/0", "click fermsComponentTransform/0", "call ControlComponent.fullRepairFerm", "wait 1");
+        Assert.True(Control.fermList[0].onMine);
+        PlayerLoop.Broadcast("OnApplicationPause", true);
+        SaveGame save = (SaveGame)typeof(ControlComponent).GetField("sv", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Control);
+        save.dateSG = Date(DateTime.Now.AddDays(-3));
+        PlayerLoop.Broadcast("OnApplicationPause", false);
+        Do("wait 2");
+        Assert.All(Control.InvComponent, p => Assert.Equal(100, p.state));
         Assert.False(Control.fermList[0].onMine);
     }
 }
