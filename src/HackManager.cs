@@ -143,6 +143,8 @@ public class HackManager : MonoBehaviour
             count++;
             if (count >= needCount)
             {
+                // A won round stops its timer, so that it does not run on beside a later one.
+                StopCoroutine(timerRoutine);
 #pragma warning disable CS0618 // Тип или член устарел
                 hackPan.SetActive(false);
                 resultPan.SetActive(true);

@@ -67,6 +67,11 @@ public class MiniGameTests : GameTest
         Do("click resultButton");
         Assert.False(Shown("mainPan"));
         Assert.All(Balans.MyValutesBal, b => Assert.Equal(8, b.val));
+
+        // The next attack's timer counts alone.
+        StartHack();
+        Do("wait 5");
+        Assert.Equal("10", Text("timerText"));
     }
 
     [Fact]
