@@ -102,6 +102,11 @@ public class ComponetUpManager : MonoBehaviour
         // to it.
         if (!upPan.activeSelf || id != idComponent)
         {
+            // A wheel still spinning lands on the component it was spun for.
+            if (goLoop)
+            {
+                SetStat();
+            }
             idComponent = id;
             turboScr.value = Map(controlComponent.InvComponent[idComponent].turbo, -50, 50, 0, 1);
             CheckStats();

@@ -78,6 +78,16 @@ public class RepairTests : GameTest
 
         Do("set turboScr 0.8", "wait 0.1");
         Assert.Equal(30, part.turbo);
+
+        // Opening another part while the wheel spins lands the spin on the part it was spun for.
+        int landed = gains.Sum();
+        Do("call invPan.SetActive false");
+        BuyVideoCard();
+        Items other = Control.InvComponent[1];
+        Do("call ComponetUpManager.StartUp", "wait 1", "click invComponentTransform/1", "click infoPanelInv/upButton", "wait 0.1",
+            "call ComponetUpManager.ClosePanel", "wait 0.1");
+        Assert.True(part.mhsUp + part.powerUp + part.stateUp > landed);
+        Assert.Equal((2, 0, 0), (part.level, other.level, other.mhsUp + other.powerUp + other.stateUp));
     }
 
     [Fact]
