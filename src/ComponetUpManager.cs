@@ -328,6 +328,11 @@ public class ComponetUpManager : MonoBehaviour
             // A zero wait yields for one frame.
             yield return new WaitForSeconds(0);
         }
+        // A wheel that spins out by itself lands where it stopped.
+        if (goLoop)
+        {
+            SetStat();
+        }
 
         type++;
     }
