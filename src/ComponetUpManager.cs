@@ -334,6 +334,8 @@ public class ComponetUpManager : MonoBehaviour
             SetStat();
         }
 
-        type++;
+        // StartUp picks the type anew for every part but one of type 0, which takes the next of
+        // the four stats that SetStat knows.
+        type = (type + 1) % 4;
     }
 }
