@@ -125,12 +125,12 @@ public class CheckPay : MonoBehaviour
 
         System.TimeSpan t = System.DateTime.Now - i;
 
-        // Adds 10 per full day since the last payment, capped at 100.
-        fineX = t.Days * 10;
+        // One, or 10 percent, per full day since the last payment, capped at 10 as in payOne.
+        fineX = t.Days;
 
-        if (fineX > 100)
+        if (fineX > 10)
         {
-            fineX = 100;
+            fineX = 10;
         }
     }
 

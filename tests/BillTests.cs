@@ -29,7 +29,7 @@ public class BillTests : GameTest
 
         pay.datePay = Date(DateTime.Now.AddDays(-3));
         Do("call CheckPay.checkFine");
-        Assert.Equal(30, pay.fineX);
+        Assert.Equal(3, pay.fineX);
         Do("wait 10");
         Assert.True(Shown("thisPanel"));
         Assert.False(Clickable("cancellButton"));
