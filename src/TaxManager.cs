@@ -36,7 +36,7 @@ public class TaxManager : MonoBehaviour
         }
     }
     /// <summary>
-    /// Only a matching answer changes count and spawns the next tax. A mismatch leaves both
+    /// Only a matching answer raises count and spawns the next tax. A mismatch leaves both
     /// unchanged.
     /// </summary>
     public void yesTax(bool type)
@@ -51,7 +51,7 @@ public class TaxManager : MonoBehaviour
     {
         if (type == false)
         {
-            count--;
+            count++;
             spawnTax();
         } 
 

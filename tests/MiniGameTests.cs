@@ -120,12 +120,14 @@ public class MiniGameTests : GameTest
     public void TaxSorting()
     {
         Do("call TaxManager.spawnTax");
-        bool type = Commands.Find("spawn/0").GetComponent<OnTax>().type;
-
-        Do("call " + (type ? "yesBlock" : "noBlock") + ".OnTriggerEnter2D @spawn/0");
-
-        Assert.Equal(type ? 1 : -1, Get<TaxManager>().count);
-        Assert.Equal(1, Children("spawn"));
+        // Right answers of either type each count one; with seed 7 both types come up.
+        for (int right = 1; right <= 2; right++)
+        {
+            bool type = Commands.Find("spawn/0").GetComponent<OnTax>().type;
+            Do("call " + (type ? "yesBlock" : "noBlock") + ".OnTriggerEnter2D @spawn/0");
+            Assert.Equal(right, Get<TaxManager>().count);
+            Assert.Equal(1, Children("spawn"));
+        }
     }
 
     [Fact]
