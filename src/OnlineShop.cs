@@ -415,6 +415,11 @@ public class OnlineShop : MonoBehaviour
         // only then.
         if (onlineItems.Count < 6)//MAX
         {
+            // The cards that Start built are destroyed before the rebuild, so none are left over.
+            for (int i = 0; i < boxGO.Length; i++)
+            {
+                Destroy(boxGO[i]);
+            }
             while (onlineItems.Count < 6)//MAX
             {
                 onlineItems.Add(new OnlineItemsClass());

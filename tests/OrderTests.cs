@@ -38,6 +38,14 @@ public class OrderTests : GameTest
         Assert.Equal(1 + 50, MathGame.Instance.exp);
         Assert.False(order.buy);
         Assert.Equal("Заказать", Text("boxTransform/0/buttonAction/buttonActionText"));
+
+        // A save with fewer slots is topped up to six, with one card a slot.
+        PlayerLoop.Broadcast("OnApplicationPause", true);
+        SaveGame save = JsonUtility.FromJson<SaveGame>(PlayerPrefs.GetString("SV"));
+        save.onlineItems.RemoveRange(3, 3);
+        PlayerPrefs.SetString("SV", JsonUtility.ToJson(save));
+        Start();
+        Assert.Equal(6, Children("boxTransform"));
     }
 
     [Fact]
