@@ -459,7 +459,9 @@ public class OnlineShop : MonoBehaviour
             q.buttonActionText.text = "Получить";
             q.data.text = "Готово";
             q.buttonAction.onClick.RemoveAllListeners();
-            q.buttonAction.onClick.AddListener(() => openBox(onlineItemsObjAds));
+            // The button keeps this slot; onlineItemsObjAds moves on with the next ad.
+            int onlineItemsObj = onlineItemsObjAds;
+            q.buttonAction.onClick.AddListener(() => openBox(onlineItemsObj));
         }
         else
         {
