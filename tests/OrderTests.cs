@@ -30,7 +30,7 @@ public class OrderTests : GameTest
             Do("click boxTransform/0/buttonAction");
         }
         Assert.InRange(MinutesTo(order.dateBox), 29, 30);
-        // Speeding up another box right after the last ad leaves this box's button on this box.
+        // Another box ordered and sped up right after the last ad leaves this box's button on it.
         Do("click boxTransform/1/buttonAction", "click boxTransform/0/buttonAction", "click boxTransform/1/buttonAction");
         Assert.Equal("Получить", Text("boxTransform/0/buttonAction/buttonActionText"));
 
