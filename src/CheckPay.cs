@@ -230,10 +230,12 @@ public class CheckPay : MonoBehaviour
 
     public void pressKey(int i)
     {
-        // Digits are appended as text. A value beyond int range makes int.Parse throw.
-        countPayStr += i;
-
-        countPay = int.Parse(countPayStr);
+        // Digits are appended as text; one that would take the value beyond int range is left out.
+        if (int.TryParse(countPayStr + i, out int value))
+        {
+            countPayStr += i;
+            countPay = value;
+        }
 
         countPayText.text = "Внести: " + countPayStr;
     }
