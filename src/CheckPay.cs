@@ -206,7 +206,7 @@ public class CheckPay : MonoBehaviour
                 // A partial payment always spends the whole ruble balance.
                 balans.rub = 0;
 
-                electroBalansText.text = "Оплатить: " + costPay + " руб.";
+                electroBalansText.text = "Оплатить: " + (costPay + fineXCost) + " руб.";
                 electroOldText.text = "Прошлые показания: " + lastData + " кВт";
                 electroNewText.text = "Текущие показания: " + newData + " кВт";
                 paySecText.text = "Расход: " + allPower + " кВт/сек";
