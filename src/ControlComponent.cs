@@ -535,6 +535,8 @@ public class ControlComponent : MonoBehaviour
                             repairsComponent[timersRepairs[i].action].transform.Find("Timer").GetComponent<Image>().fillAmount = 0;
                         } 
                         timersRepairs.RemoveAt(i);
+                        // The next timer has moved down to i and ticks in this pass too.
+                        i--;
                     }
 
                 }
@@ -577,6 +579,8 @@ public class ControlComponent : MonoBehaviour
                             actionsFerm[timersActions[i].action].transform.Find("Timer").GetComponent<Image>().fillAmount = 0;
                         }
                         timersActions.RemoveAt(i);
+                        // The next timer has moved down to i and ticks in this pass too.
+                        i--;
                     }
 
                 }
