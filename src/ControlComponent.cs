@@ -888,7 +888,7 @@ public class ControlComponent : MonoBehaviour
                 int maxState = InvComponent[i].maxState + InvComponent[i].maxState * InvComponent[i].stateUp / 100;
 	            maxState -= maxState * InvComponent[i].turbo / 100;
                 t[1].text = InvComponent[i].itemName;
-                t[2].text = "Мощность: " + mhs + "mhs  (" + InvComponent[i].powerUp + "%) " + InvComponent[i].turbo + "%";
+                t[2].text = "Мощность: " + mhs + "mhs  (" + InvComponent[i].mhsUp + "%) " + InvComponent[i].turbo + "%";
                 t[3].text = "Ресурс: " + (maxState - InvComponent[i].state) + " / " + maxState + "% (" + InvComponent[i].stateUp * -1 + "%) " + InvComponent[i].turbo + "%";
                 ItemFerm[i].GetComponent<Button>().onClick.AddListener(() => transferFarmToInv(iComp));
 
@@ -992,7 +992,7 @@ public class ControlComponent : MonoBehaviour
             	maxState -= maxState * InvComponent[i].turbo / 100;
 
                 t[1].text = InvComponent[i].itemName;
-                t[2].text = "Мощность: " + mhs + "mhs (" + InvComponent[i].powerUp + "%)" + InvComponent[i].turbo + "%";
+                t[2].text = "Мощность: " + mhs + "mhs (" + InvComponent[i].mhsUp + "%)" + InvComponent[i].turbo + "%";
                 t[3].text = "Ресурс: " + (maxState - InvComponent[i].state) + " / " + maxState + "% (" + InvComponent[i].stateUp + "%)" + InvComponent[i].turbo * -1 + "%";
                 ItemInvShop[i].GetComponent<Button>().onClick.AddListener(() => transferInvToFarm(type));
             }
