@@ -1804,6 +1804,7 @@ public class ControlComponent : MonoBehaviour
         InvComponent.RemoveAt(idAction);
         addItemInv();
         addItemInvShop();
+        componetUpManager.ClosePanel();
         infoPanelInv.SetActive(false);
         int price = item.price/2;
         Balans.Instance.rub += price;

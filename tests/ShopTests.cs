@@ -33,10 +33,12 @@ public class ShopTests : GameTest
         Assert.Equal("Видеокарта RX 570", Text("infoPanelInv/name"));
         Assert.Equal("Стоимость 10000руб", Text("infoPanelInv/price"));
 
-        Do("click infoPanelInv/sellButton");
+        Do("click infoPanelInv/upButton", "click infoPanelInv/sellButton", "wait 0.1");
         Assert.Equal(100000 - 3000 - 20000 + 10000, Balans.rub);
         Assert.Equal("Блок питания 600W", Assert.Single(Control.InvComponent).itemName);
-        // Selling hid the info panel; the next card shows it again.
+        Assert.False(Shown("upPan"));
+        // Selling closed the part's upgrade panel and hid the info panel; the next card shows
+        // the info panel again.
         Do("click invComponentTransform/0");
         Assert.Equal("Блок питания 600W", Text("infoPanelInv/name"));
     }
