@@ -251,9 +251,10 @@ public class CheckPay : MonoBehaviour
     {
         while (true)
         {
+            // Reset on every tick, so that with no ferms left nothing more is metered.
+            allPower = 0;
             if (controlComponent.fermList.Count > 0)
             {
-                allPower = 0;
                 for (int i = 0; i < controlComponent.fermList.Count; i++)
                 {
                     if (controlComponent.fermList[i].onMine && controlComponent.fermList[i].onRun)

@@ -34,6 +34,12 @@ public class BillTests : GameTest
         Assert.True(Shown("thisPanel"));
         Assert.False(Clickable("cancellButton"));
         Assert.Equal("Время платить по счетам!!!", Text("countPayText"));
+
+        // With its last ferm sold, the meter stands still.
+        Do("call ControlComponent.sellFerm");
+        float sold = pay.newData;
+        Do("wait 10");
+        Assert.Equal(sold, pay.newData);
     }
 
     [Fact]
